@@ -99,7 +99,7 @@ public class Client : MonoBehaviour
         // Applied every frame so that Left's reset to 0 clears the red tint.
         Head.renderer.material.SetFloat("_Nervous", m_redSaturation);
 
-        renderer.enabled = GameState.Instance.Step == GameState.State.Spawn || GameState.Instance.Step == GameState.State.ServeClient;
+        renderer.enabled = GameState.Instance.Step == GameState.State.ChooseClient || GameState.Instance.Step == GameState.State.ServeClient;
         for (int i = 0; i < transform.childCount; i++)
         {
             Transform child = transform.GetChild(i);
@@ -128,7 +128,7 @@ public class Client : MonoBehaviour
         }
         else
         {
-            renderer.enabled = GameState.Instance.Step == GameState.State.Spawn || GameState.Instance.Step == GameState.State.ServeClient;
+            renderer.enabled = GameState.Instance.Step == GameState.State.ChooseClient || GameState.Instance.Step == GameState.State.ServeClient;
             for (int i = 0; i < transform.childCount; i++)
             {
                 Transform child = transform.GetChild(i);

@@ -32,7 +32,7 @@ public class Verre : MonoBehaviour
 
     void Update()
     {
-        if (GameState.Instance.Step == GameState.State.Customer ||
+        if (GameState.Instance.Step == GameState.State.ChooseClient ||
                 GameState.Instance.Step == GameState.State.ServeClient)
         {
             // The renderer flag makes this hiding pass run only once per entry into these steps;
