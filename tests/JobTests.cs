@@ -127,7 +127,7 @@ public class JobTests : Play
 		string goodies = GameState.Instance.Goodies;
 
 		GameObject goodie = DropGoodie();
-		Assert.False(goodie.activeSelf);
+		Assert.False(goodie.activeInHierarchy);
 		Assert.True(garnishes[goodies].enabled);
 		Assert.Equal(goodies, GameState.Instance.Cocktails[2]);
 		Assert.Equal(GameState.State.ServeClient, GameState.Instance.Step);

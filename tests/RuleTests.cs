@@ -66,7 +66,7 @@ public class RuleTests : Play
 		MixToGoodies();
 		GameObject goodie = Grab(GameState.Instance.Goodies);
 		Run(Move(0, 1), "wait 1.5", "click", "wait 1.5");
-		Assert.True(goodie.activeSelf);
+		Assert.True(goodie.activeInHierarchy);
 		Assert.True(goodie.transform.position.y < -3);
 		Assert.Equal(string.Empty, GameState.Instance.Cocktails[2]);
 		Assert.Equal(GameState.State.Goodies, GameState.Instance.Step);

@@ -92,10 +92,6 @@ namespace UnityEngine
 			Engine.s_objects.Add(this);
 		}
 
-		public bool activeSelf {
-			get { return m_active; }
-		}
-
 		public bool activeInHierarchy {
 			get { return m_active && (transform.m_parent == null || transform.m_parent.gameObject.activeInHierarchy); }
 		}
