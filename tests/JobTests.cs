@@ -88,9 +88,7 @@ public class JobTests : Play
 
 	[Fact]
 	public void BoozeAndJuiceArePouredIntoTheGlass() {
-		StartBar();
-		Pick(0);
-		Run("wait 3.1");
+		ToTheTable();
 		string booze = GameState.Instance.Booze;
 		GameObject bottle = Grab(booze);
 		Assert.NotNull(bottle.transform.parent);
@@ -231,9 +229,7 @@ public class JobTests : Play
 
 	[Fact]
 	public void TheDebugOverlayShowsTheStepRecipeTipsAndMix() {
-		StartBar();
-		Pick(0);
-		Run("wait 3.1");
+		ToTheTable();
 		GameState state = GameState.Instance;
 		Grab(state.Booze);
 		Pour();

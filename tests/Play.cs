@@ -74,11 +74,16 @@ public class Play
 		Run("down 1", "wait 0.3", "up 1", "wait 0.1");
 	}
 
-	// Picks the client on the left and mixes its booze and juice.
-	protected static void MixToGoodies() {
+	// Picks the client on the left and waits for the Booze step at the table.
+	protected static void ToTheTable() {
 		StartBar();
 		Pick(0);
 		Run("wait 3.1");
+	}
+
+	// Mixes the booze and juice of the client on the left.
+	protected static void MixToGoodies() {
+		ToTheTable();
 		Grab(GameState.Instance.Booze);
 		Pour();
 		Run("click");

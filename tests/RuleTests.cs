@@ -35,9 +35,7 @@ public class RuleTests : Play
 
 	[Fact]
 	public void ARageQuitDuringTheMixAbandonsTheDrink() {
-		StartBar();
-		Pick(0);
-		Run("wait 3.1");
+		ToTheTable();
 		Grab(GameState.Instance.Booze);
 		Pour();
 		Assert.Equal(GameState.State.Juice, GameState.Instance.Step);
@@ -50,9 +48,8 @@ public class RuleTests : Play
 
 	[Fact]
 	public void AMissedGrabHoldsNothing() {
-		StartBar();
-		Pick(0);
-		Run("wait 3.1", Move(6, -1), "wait 1.5", "click", "down 1", "wait 0.5", "up 1", "wait 0.1");
+		ToTheTable();
+		Run(Move(6, -1), "wait 1.5", "click", "down 1", "wait 0.5", "up 1", "wait 0.1");
 		Assert.True(Engine.All<TimCroutte>()[0].GetComponent<Animator>().GetBool("tryusebottle"));
 		foreach(Object ingredient in Engine.All<Object>()) {
 			Assert.Null(ingredient.transform.parent);

@@ -58,11 +58,7 @@ namespace UnityEngine
 			var found = new List<T>();
 			foreach(GameObject gameObject in s_objects.ToArray()) {
 				if(gameObject.activeInHierarchy) {
-					foreach(Component component in gameObject.m_components) {
-						if(component is T) {
-							found.Add((T)component);
-						}
-					}
+					found.AddRange(gameObject.transform.GetComponents<T>());
 				}
 			}
 			return found;
