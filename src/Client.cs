@@ -87,8 +87,8 @@ public class Client : MonoBehaviour
                 RageQuit();
             }
             // Ratio of elapsed to total patience, for example 5 of 10 seconds gives 0.5. It can
-            // reach or pass 1 on the rage-quit frame.
-            m_redSaturation = m_currentRageQuitTimer / RageQuitTimer;
+            // reach or pass 1 on the rage-quit frame; a client with no patience at all is fully red.
+            m_redSaturation = RageQuitTimer > 0 ? m_currentRageQuitTimer / RageQuitTimer : 1;
             Head.renderer.material.SetFloat("_Nervous", m_redSaturation);
             if (m_selected)
             {

@@ -161,6 +161,10 @@ public class TimCroutte : MonoBehaviour {
 					var obj = m_currentObject.GetComponent<Object>();
 					
 					m_animator.SetBool(obj.UsingAnimation, false);
+					if(obj.ParticleSystem != null) {
+						obj.ParticleSystem.Stop();
+					}
+					audio.Stop();
 					
 					m_currentObject.transform.parent = null;
 					

@@ -40,6 +40,7 @@ public class WallaManager : MonoBehaviour
                 AudioClip newAudio = Wallas[newIndex];
                 if (m_audioSource.clip == newAudio || m_lastPlayedVoice[i] == newAudio)
                 {
+                    newIndex++;
                     if (newIndex >= Wallas.Length)
                     {
                         newIndex = 0;
@@ -47,8 +48,7 @@ public class WallaManager : MonoBehaviour
                     m_audioSource.clip = Wallas[newIndex];
                 }
                 
-                // The clip chosen here replaces any earlier choice and may repeat the last one.
-                m_audioSource.clip = Wallas[Random.Range(0, Wallas.Length)];
+                m_audioSource.clip = Wallas[newIndex];
                 m_audioSource.pan = Random.Range(-1.0f, 1.0f);
                 m_audioSource.Play();
                 m_lastPlayedVoice[i] = m_audioSource.clip;
