@@ -71,7 +71,7 @@ public class GameState : MonoBehaviour {
 	/// Extra source so the goodies win sound plays on an AudioSource of this object rather than a
 	/// one-shot.
 	/// </summary>
-	private AudioSource BugFix;
+	private AudioSource m_goodiesWinSource;
 	
 	/// <summary>
 	/// Start replaces this with the components found; index 0 music, 1 ambiance, 2 life-loss sound,
@@ -108,7 +108,7 @@ public class GameState : MonoBehaviour {
 		AudioSources[1].Play();
 		
 		// Added after GetComponents so it is not one of the three indexed sources.
-		BugFix = gameObject.AddComponent<AudioSource>();
+		m_goodiesWinSource = gameObject.AddComponent<AudioSource>();
 	}
 	
 	// Update is called once per frame
@@ -283,8 +283,8 @@ public class GameState : MonoBehaviour {
 			
 		case State.Goodies:
 			Cocktails[2] = ingredient;
-			BugFix.clip = WinSound[2];
-			BugFix.Play();
+			m_goodiesWinSource.clip = WinSound[2];
+			m_goodiesWinSource.Play();
 			break;
 		};
 	}
