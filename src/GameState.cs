@@ -218,7 +218,7 @@ public class GameState : MonoBehaviour {
 		// the step order.
 		m_currentState = (State)((int)m_currentState + 1);
 		
-		if(((int)m_currentState)>4)
+		if(m_currentState > State.ServeClient)
 		{
 			m_currentState = State.ChooseClient;
 		}
@@ -241,7 +241,7 @@ public class GameState : MonoBehaviour {
 		}
 
 		// Animator trigger names must match the State names exactly.
-		m_animator.SetTrigger(((State)m_currentState).ToString());
+		m_animator.SetTrigger(m_currentState.ToString());
 	}
 	
 	/// <summary>
