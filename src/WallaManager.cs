@@ -45,7 +45,6 @@ public class WallaManager : MonoBehaviour
                     {
                         newIndex = 0;
                     }
-                    m_audioSource.clip = Wallas[newIndex];
                 }
                 
                 m_audioSource.clip = Wallas[newIndex];
